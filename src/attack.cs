@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class attack : MonoBehaviour
+{
+    public int attackAmount = 10;
+    private void OnCollisionEnter(Collision collision)
+    {
+        if(collision.transform.tag == "Player") 
+        {
+            
+            health health = collision.gameObject.GetComponent<health>();
+            if(health != null)
+            {
+                 health.takeDamage(attackAmount);
+            }
+        }
+    }
+}
