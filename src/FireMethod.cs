@@ -1,0 +1,5 @@
+public enum FireMethod
+{
+    onHold,
+    SemiAutomatic
+}
