@@ -59,14 +59,15 @@ public static class Program
     public static string Step(string line)
     {
         var words = line.Split(',', StringSplitOptions.TrimEntries);
-        Input.Set(words, words.Where(w => w.Contains('=')).ToDictionary(w => w.Split('=')[0], w => float.Parse(w.Split('=')[1])));
+        Input.Set(words, words.Select(w => w.Split('=')).Where(a => a.Length == 2).ToDictionary(a => a[0], a => float.Parse(a[1])));
         Engine.Frame(0.02f);
         var weapons = player.GetComponent<weaponSwitching>();
         var holder = weapons.weaponSwitchingobject.transform;
+        var enemies = Enemies;
         return $"t={Time.time:F2} pos={player.transform.position} look={holder.forward} hp={player.GetComponent<health>().Health}"
             + $" weapon={weapons.selectedWeapon}/{holder.Cast<Transform>().ToList().FindIndex(w => w.gameObject.activeSelf)}"
             + $" target={(Engine.objects.Contains(shootingTarget) ? shootingTarget.GetComponent<target>().health : "gone")}"
-            + $" enemies={Enemies.Length}{string.Concat(Enemies.Select(o => " " + o.transform.position))} conns={NetworkServer.connections.Count} gizmos={Gizmos.spheres.Count}";
+            + $" enemies={enemies.Length}{string.Concat(enemies.Select(o => " " + o.transform.position))} conns={NetworkServer.connections.Count} gizmos={Gizmos.spheres.Count}";
     }
 
     public static void Main()
