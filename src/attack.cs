@@ -1,3 +1,4 @@
+using Mirror;
 using UnityEngine;
 
 public class attack : MonoBehaviour
@@ -9,9 +10,9 @@ public class attack : MonoBehaviour
         {
             
             health health = collision.gameObject.GetComponent<health>();
-            if(health != null)
+            if(health != null && NetworkServer.active)
             {
-                 health.takeDamage(attackAmount);
+                 health.Health -= attackAmount;
             }
         }
     }

@@ -14,7 +14,7 @@ public class target : NetworkBehaviour
     void Update()
     {
         // If the health of the enemys is less than 0, the gameobject is destoryed.
-        if (health <= 0)
+        if (isServer && health <= 0)
         {
             
             NetworkClient.UnregisterPrefab(gameObject);

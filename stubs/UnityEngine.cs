@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not Unity: what src/ and the example call, with sphere colliders and a frame loop (Engine.Frame).
+// A plain stand-in for the Unity engine, not Unity: what src/ and the example call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,11 +22,10 @@ public record struct Vector3(float x, float y, float z)
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
-public struct Quaternion
+public struct Quaternion(N.Quaternion q)
 {
     const float Rad = Mathf.PI / 180;
-    N.Quaternion q;
-    Quaternion(N.Quaternion q) => this.q = q;
+    N.Quaternion q = q;
     public static Quaternion Euler(float x, float y, float z) => new(N.Quaternion.CreateFromYawPitchRoll(y * Rad, x * Rad, z * Rad));
     public static Quaternion LookRotation(Vector3 forward) => Euler(-MathF.Asin(forward.normalized.y) / Rad, Mathf.Atan2(forward.x, forward.z) / Rad, 0);
     public static Quaternion operator *(Quaternion lhs, Quaternion rhs) => new(lhs.q * rhs.q);

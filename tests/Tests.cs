@@ -62,8 +62,7 @@ public class Tests
     public void TargetLeavesSceneAtZeroHealth()
     {
         shootingTarget.GetComponent<target>().TakeDamage(50);
-        Run((1, ""));
-        Assert.DoesNotContain(shootingTarget, Engine.objects);
+        foreach (var server in new[] { false, true }) { NetworkServer.active = server; Run((1, "")); Assert.Equal(server, !Engine.objects.Contains(shootingTarget)); }
     }
 
     [Fact]
@@ -84,8 +83,8 @@ public class Tests
         enemy.GetComponent<enemyMovement>().enabled = false;
         var body = enemy.GetComponent<Rigidbody>();
         body.drag = 0;
-        foreach (var x in new[] { 2, -1, 2 }) { body.velocity = new(x, 0, 0); Run((40, "")); }
-        Assert.Equal(80, player.GetComponent<health>().Health);
+        foreach (var x in new[] { 2, -1, 2 }) { NetworkServer.active = Time.time > 0; body.velocity = new(x, 0, 0); Run((40, "")); }
+        Assert.Equal(90, player.GetComponent<health>().Health);
     }
 
     [Fact]
