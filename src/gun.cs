@@ -12,16 +12,16 @@ public class gun : MonoBehaviour
     public Camera fpsCam;
     public GameObject impactEffect;
 
-    float nestTimeToFire = 0f;
+    float nextTimeToFire = 0f;
 
     public void Update()
     {   
 
         if (fireMethod == FireMethod.onHold)
         {
-            if (Input.GetButton("Fire1") && Time.time >= nestTimeToFire)
+            if (Input.GetButton("Fire1") && Time.time >= nextTimeToFire)
             {
-                nestTimeToFire = Time.time + 1f / firerate;
+                nextTimeToFire = Time.time + 1f / firerate;
                 Shoot();
             }
         }
