@@ -3,7 +3,7 @@ using Mirror;
 
 public class weaponSwitching : NetworkBehaviour
 {
-    [SyncVar(hook = nameof(funciton))]
+    [SyncVar(hook = nameof(showWeapon))]
     public int selectedWeapon;
 
 
@@ -53,10 +53,10 @@ public class weaponSwitching : NetworkBehaviour
         selectedWeapon = num;
     }
 
-    public void funciton(int oldCount, int newCount){
+    public void showWeapon(int oldWeapon, int newWeapon){
         int i = 0;
         foreach(Transform weapon in weaponSwitchingobject.transform){
-            if(i == newCount){
+            if(i == newWeapon){
                 weapon.gameObject.SetActive(true);
             }else{
                 weapon.gameObject.SetActive(false);
