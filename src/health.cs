@@ -12,7 +12,7 @@ public class health : NetworkBehaviour
     public void takeDamage(float amount){
         Health -= amount;
     }
-    private void die(float oldCount, float newCount){
+    private void die(float oldHealth, float newHealth){
         if(Health <= 0 && isLocalPlayer){
             Debug.Log("your dead");
             NetworkManager.singleton.StopClient();
